@@ -1,0 +1,2 @@
+// placeholder
+internal static class AdStandIns { internal static void Reset () { } }
