@@ -214,7 +214,7 @@ public class CharacterSelectionScene : MonoBehaviour
 								// uses to load its shirt from DressingScene/Shirts.
 								GameController.SharedInstance ().selectedCharacter = mainCharcters [selectedImage].GetComponent<Image> ().sprite.name;
 								GameController.SharedInstance ().DestroyMe (gameObject);
-								GameController.SharedInstance ().InstantiateDressingScene ().Show ();
+								GameController.SharedInstance ().InstantiateWashingScene ().Show ();
 						}
 				});
 		}

@@ -1,0 +1,5 @@
+public enum AdStatus {
+	Completed,
+	Skipped,
+	Failed
+}

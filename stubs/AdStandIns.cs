@@ -1,2 +1,0 @@
-// placeholder
-internal static class AdStandIns { internal static void Reset () { } }
