@@ -15,6 +15,7 @@ public static class Program
 			Screen.height = int.Parse (args [1]);
 		}
 		Application.platform = RuntimePlatform.Android;
+		PlayerPrefs.KeepIn ("PlayerPrefs.txt");
 		Scenes.Register ();
 		Application.LoadLevel ("Splash");
 		string line;

@@ -59,10 +59,23 @@ namespace UnityEngine
 		}
 	}
 
-	// Kept in memory for the run.
+	// Kept in memory, and in a file once the host names one, as Unity keeps them on the device.
 	public static class PlayerPrefs
 	{
 		internal static Dictionary<string, int> values = new Dictionary<string, int> ();
+		static string file;
+
+		// Reads the prefs of earlier runs from a file of KEY=VALUE lines and writes it on each SetInt.
+		public static void KeepIn (string path)
+		{
+			file = path;
+			if (File.Exists (path))
+				foreach (string line in File.ReadAllLines (path)) {
+					int split = line.LastIndexOf ('=');
+					if (split > 0)
+						values [line.Substring (0, split)] = int.Parse (line.Substring (split + 1));
+				}
+		}
 
 		public static int GetInt (string key, int defaultValue = 0)
 		{
@@ -73,6 +86,8 @@ namespace UnityEngine
 		public static void SetInt (string key, int value)
 		{
 			values [key] = value;
+			if (file != null)
+				File.WriteAllLines (file, values.Select (pair => pair.Key + "=" + pair.Value));
 		}
 	}
 
