@@ -157,7 +157,7 @@ public class AdController : MonoBehaviour {
 	}
 	
 	public static bool isEditor(){
-		if(Application.platform == RuntimePlatform.OSXEditor){
+		if(Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.LinuxEditor){
 			return true;
 		}else{
 			return false;
@@ -210,12 +210,12 @@ public class AdController : MonoBehaviour {
 	
 	// Called after a Rewarded Video has been displayed on the screen
 	void didDisplayRewardedVideo(CBLocation location){
-		if(onRewardedVideoAd != null){
-			onRewardedVideoAd(AdStatus.Completed, "CB Rewarded Video Ad was successfully Completed.");
-		}
 	}
 
 	void didCompleteRewardedVideo(CBLocation location, int reward){
+		if(onRewardedVideoAd != null){
+			onRewardedVideoAd(AdStatus.Completed, "CB Rewarded Video Ad was successfully Completed.");
+		}
 	}
 
 
@@ -238,12 +238,11 @@ public class AdController : MonoBehaviour {
 
 		if (ev.Contains ("REWARDAPPROVEDINFO")) {
 			AddLog ("didCompleteRewardedVideo");
-			
-		}else if (ev.Contains ("LOADEDREWARDED")) {
-			AddLog ("AppLovin didCacheRewardedVideo: ");
 			if (onRewardedVideoAd != null) {
 				onRewardedVideoAd (AdStatus.Completed, "AppLovin Rewarded Video Ad was successfully Completed.");
 			}
+		}else if (ev.Contains ("LOADEDREWARDED")) {
+			AddLog ("AppLovin didCacheRewardedVideo: ");
 		} else if (ev.Contains ("LOADREWARDEDFAILED")) {
 			AddLog ("AppLovin didFailToLoadRewardedVideo");
 		} else if (ev.Contains ("HIDDENREWARDED")) {
@@ -393,9 +392,6 @@ public class AdController : MonoBehaviour {
 			return false;
 		}
 		if (Advertisement.IsReady (Unity_Ads_REWARDED_VIDEO_PLACEMENT_ID)) {
-			if(onRewardedVideoAd != null){
-				onRewardedVideoAd(AdStatus.Completed, "Unity Rewarded Video Ad was successfully Completed.");
-			}
 			ShowOptions options = new ShowOptions ();
 			options.resultCallback = HandleRewardedVideoShowResult;
 			Advertisement.Show (Unity_Ads_REWARDED_VIDEO_PLACEMENT_ID, options);
@@ -543,7 +539,9 @@ public class AdController : MonoBehaviour {
 		{
 		case ShowResult.Finished:
 			AddLog("Unity Rewarded Video Ad was successfully shown.");
-			
+			if(onRewardedVideoAd != null){
+				onRewardedVideoAd(AdStatus.Completed, "Unity Rewarded Video Ad was successfully Completed.");
+			}
 			break;
 		case ShowResult.Skipped:
 			AddLog ("Unity Rewarded Video Ad was skipped before reaching the end.");

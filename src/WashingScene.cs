@@ -367,6 +367,7 @@ public class WashingScene : MonoBehaviour {
 	}
 
 	void OnClickCocumber () {
+		Destroy (cleaningItems [currentCleaningItemIndex].GetComponent<Button> ());
 		isEyesClosed = true;
 		eyesCocumber.transform.DOScale (2f, 2f).SetEase (Ease.Linear);
 		// The cucumber is reparented after its move tween is set up. The move targets a world

@@ -44,22 +44,29 @@ public class AdTests : GameTest
 		Assert.Equal (new[] { "ad AppLovin interstitial shown" }, Ads (ad.ShowBestFullscreenAd));
 	}
 
+	// The reward comes once each video has played through, never for one merely loaded.
 	[Fact]
 	public void RewardedChainFallsThroughAndNeverRunsInEditor ()
 	{
 		StartToMenu ();
 		AdController ad = AdController.SharedInstance ();
-		string[] Rewarded (bool shown) => Ads (() => Assert.Equal (shown, ad.ShowBestRewardedVideo ()));
-		Assert.Equal (new[] { "ad Chartboost rewarded video shown" }, Rewarded (true));
-		Assert.Equal (new[] { "ad UnityAds rewarded video shown" }, Rewarded (true));
-		// From here only what is already loaded can show.
-		AdStandIns.NoFill = true;
-		Assert.Equal (new[] { "ad Chartboost rewarded video shown" }, Rewarded (true));
-		Assert.Equal (new[] { "ad AppLovin rewarded video shown" }, Rewarded (true));
-		Assert.Empty (Rewarded (false));
-		AdStandIns.NoFill = false;
-		Application.platform = RuntimePlatform.OSXEditor;
-		Assert.Empty (Rewarded (false));
+		AdController.AdAction reward = (status, mesg) => Console.WriteLine ("ad reward " + status);
+		AdController.onRewardedVideoAd += reward;
+		try {
+			string[] Rewarded (bool shown) => Ads (() => Assert.Equal (shown, ad.ShowBestRewardedVideo ()));
+			Assert.Equal (new[] { "ad Chartboost rewarded video shown", "ad reward Completed" }, Rewarded (true));
+			Assert.Equal (new[] { "ad UnityAds rewarded video shown", "ad reward Completed" }, Rewarded (true));
+			// From here only what is already loaded can show.
+			AdStandIns.NoFill = true;
+			Assert.Equal (new[] { "ad Chartboost rewarded video shown", "ad reward Completed" }, Rewarded (true));
+			Assert.Equal (new[] { "ad AppLovin rewarded video shown", "ad reward Completed" }, Rewarded (true));
+			Assert.Empty (Rewarded (false));
+			AdStandIns.NoFill = false;
+			Application.platform = RuntimePlatform.OSXEditor;
+			Assert.Empty (Rewarded (false));
+		} finally {
+			AdController.onRewardedVideoAd -= reward;
+		}
 	}
 
 	[Fact]

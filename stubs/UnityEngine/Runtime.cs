@@ -9,6 +9,8 @@ namespace UnityEngine
 	public enum RuntimePlatform
 	{
 		OSXEditor,
+		WindowsEditor,
+		LinuxEditor,
 		IPhonePlayer,
 		Android
 	}
