@@ -50,23 +50,21 @@ public class AdTests : GameTest
 	{
 		StartToMenu ();
 		AdController ad = AdController.SharedInstance ();
-		AdController.AdAction reward = (status, mesg) => Console.WriteLine ("ad reward " + status);
+		// Written to this test's own output, so a handler left behind by a failure touches no other test.
+		AdController.AdAction reward = (status, mesg) => output.WriteLine ("ad reward " + status);
 		AdController.onRewardedVideoAd += reward;
-		try {
-			string[] Rewarded (bool shown) => Ads (() => Assert.Equal (shown, ad.ShowBestRewardedVideo ()));
-			Assert.Equal (new[] { "ad Chartboost rewarded video shown", "ad reward Completed" }, Rewarded (true));
-			Assert.Equal (new[] { "ad UnityAds rewarded video shown", "ad reward Completed" }, Rewarded (true));
-			// From here only what is already loaded can show.
-			AdStandIns.NoFill = true;
-			Assert.Equal (new[] { "ad Chartboost rewarded video shown", "ad reward Completed" }, Rewarded (true));
-			Assert.Equal (new[] { "ad AppLovin rewarded video shown", "ad reward Completed" }, Rewarded (true));
-			Assert.Empty (Rewarded (false));
-			AdStandIns.NoFill = false;
-			Application.platform = RuntimePlatform.OSXEditor;
-			Assert.Empty (Rewarded (false));
-		} finally {
-			AdController.onRewardedVideoAd -= reward;
-		}
+		string[] Rewarded (bool shown) => Ads (() => Assert.Equal (shown, ad.ShowBestRewardedVideo ()));
+		Assert.Equal (new[] { "ad Chartboost rewarded video shown", "ad reward Completed" }, Rewarded (true));
+		Assert.Equal (new[] { "ad UnityAds rewarded video shown", "ad reward Completed" }, Rewarded (true));
+		// From here only what is already loaded can show.
+		AdStandIns.NoFill = true;
+		Assert.Equal (new[] { "ad Chartboost rewarded video shown", "ad reward Completed" }, Rewarded (true));
+		Assert.Equal (new[] { "ad AppLovin rewarded video shown", "ad reward Completed" }, Rewarded (true));
+		Assert.Empty (Rewarded (false));
+		AdStandIns.NoFill = false;
+		Application.platform = RuntimePlatform.OSXEditor;
+		Assert.Empty (Rewarded (false));
+		AdController.onRewardedVideoAd -= reward;
 	}
 
 	[Fact]
