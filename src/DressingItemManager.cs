@@ -225,12 +225,12 @@ public class DressingItemManager : MonoBehaviour {
             // video badge yet dress directly, or the other way round.
             if (index > ItemsLockAt && selectedDressType != DressingCharacter.DressType.BACKGROUND && !isItemTypeUnlocked(selectedDressType, index))
             {
-                button.transform.GetChild(1).gameObject.SetActive(true);
+                button.transform.GetChild(VIDEO_CHILD_INDEX).gameObject.SetActive(true);
             }
             // The index is copied into a local so each listener keeps its own value and not the
             // final index.
-            int dummy = index;
-            button.GetComponent<Button>().onClick.AddListener(()=>OnClickSubGridButton(dummy, button.GetComponent<RectTransform>()));
+            int buttonIndex = index;
+            button.GetComponent<Button>().onClick.AddListener(()=>OnClickSubGridButton(buttonIndex, button.GetComponent<RectTransform>()));
             index++;
         }
 
@@ -458,8 +458,7 @@ public class DressingItemManager : MonoBehaviour {
     }
     static bool isItemTypeUnlocked(DressingCharacter.DressType type, int index)
     {
-            bool isUnlocked = InventoryController.GetPrefs(type.ToString() + index);
-            return isUnlocked;
+            return InventoryController.GetPrefs(type.ToString() + index);
     }
     void HandleonRewardedVideoAd (AdStatus status, string mesg) {
 		
