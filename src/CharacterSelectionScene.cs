@@ -152,7 +152,7 @@ public class CharacterSelectionScene : MonoBehaviour
 		private Tweener Slide (bool slideLeft = true)
 		{
 				RectTransform currentItem = mainCharcters [selectedImage];
-				selectedImage = (1) - selectedImage;
+				selectedImage = 1 - selectedImage;
 				RectTransform newItem = mainCharcters [selectedImage];
 				if (slideLeft) {
 						selectedCharacter--;

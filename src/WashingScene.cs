@@ -357,8 +357,7 @@ public class WashingScene : MonoBehaviour {
 		cleaningItems [currentCleaningItemIndex].transform.DOMove (moveVector, 1f).SetEase (Ease.OutQuad);
 		animationTime++;
 		// hand instruction
-		Vector3 moveVector2 = firstPimpleSpot.position;
-		handImage.transform.position = moveVector2;
+		handImage.transform.position = firstPimpleSpot.position;
 		handImage.transform.DOScale(1.2f, 0.5f).SetLoops(4, LoopType.Yoyo).SetEase(Ease.InOutQuad).OnStart( () => {
 			handImage.gameObject.SetActive (true);
 		}).SetDelay (animationTime).OnComplete (() => {
